@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ImageToGdGeometrize
+{
+    public class AsmToCommands
+    {
+        void print(params object[] obj) => Program.print(obj);
+
+        /// <summary>
+        /// Collapses every run of CR, LF and tab into one '|' separator, so blank lines never
+        /// create empty entries in the middle. A leading break adds no separator because the buffer
+        /// is still empty.
+        /// </summary>
+        public Method[] Translate(string text)
+        {
+            string text1 = string.Empty;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '\r' || text[i] == '\n' || text[i] == '\t')
+                {
+                    if (text1.Length != 0 && text1[text1.Length - 1] != '|')
+                    {
+                        text1 += "|";
+                    }
+                }
+                else
+                {
+                    text1 += text[i];
+                }
+            }
+
+            // If the text ends with a line break, the last entry is empty and becomes a command of
+            // type None.
+            string[] lines = text1.Split('|');
+
+            List<string> linesCommands = new List<string>();
+
+            foreach (string line in lines)
+            {
+                string text2 = string.Empty;
+
+                // Drops leading spaces and squeezes runs of spaces to one, so the mnemonic is
+                // always the text before the first space.
+                for (int i = 0; i < line.Length; i++)
+                {
+                    if (line[i] == ' ')
+                    {
+                        if (text2.Length != 0 && text2[text2.Length - 1] != ' ')
+                        {
+                            text2 += line[i];
+                        }
+                    }
+                    else
+                    {
+                        text2 += line[i];
+                    }
+                }
+                linesCommands.Add(text2);
+            }
+
+            List<Method> methods1 = new List<Method>();
+            Method method1 = null;
+
+            for (int lineNum = 0; lineNum < linesCommands.Count; lineNum++)
+            {
+                string line = linesCommands[lineNum];
+
+                // Any line containing ':' starts a new method; its name is the line minus its last
+                // character. The text must begin with such a line, because until one is seen
+                // method1 is null.
+                if (line.Contains(':'))
+                {
+                    method1 = new Method();
+                    method1.name = line.Substring(0, line.Length - 1);
+                    method1.commands = new List<Command>();
+                    methods1.Add(method1);
+                    continue;
+                }
+
+                Command command = new Command();
+                command.text = line;
+                // Only the first word picks the type. Signed and unsigned forms map to the same
+                // type, and unknown words map to None but are still kept.
+                var type = line.Split(' ')[0];
+
+                switch (type)
+                {
+                    case "call":
+                        command.Type = Command.CommandType.Call;
+                        break;
+                    case "mov":
+                        command.Type = Command.CommandType.Mov;
+                        break;
+                    case "imul":
+                        command.Type = Command.CommandType.Mul;
+                        break;
+                    case "mul":
+                        command.Type = Command.CommandType.Mul;
+                        break;
+                    case "div":
+                        command.Type = Command.CommandType.Div;
+                        break;
+                    case "idiv":
+                        command.Type = Command.CommandType.Div;
+                        break;
+                    case "add":
+                        command.Type = Command.CommandType.Add;
+                        break;
+                    case "sub":
+                        command.Type = Command.CommandType.Sub;
+                        break;
+                    case "neg":
+                        command.Type = Command.CommandType.Neg;
+                        break;
+                    case "ret":
+                        command.Type = Command.CommandType.Ret;
+                        break;
+                    default:
+                        command.Type = Command.CommandType.None;
+                        break;
+                }
+
+                method1.commands.Add(command);
+            }
+
+            // Prints each method name, then each command's type indented beneath it.
+            foreach (var method in methods1)
+            {
+                print(method.name);
+                foreach (var command in method.commands)
+                {
+                    print("       " + command.Type.ToString());
+                }
+            }
+            return methods1.ToArray();
+        }
+    }
+    /// <summary>
+    /// One parsed line: its classified type plus the whole normalised text, operands included.
+    /// </summary>
+    public class Command
+    {
+        public CommandType Type { get; set; }
+        public string text { get; set; }
+
+        public enum CommandType
+        {
+            None,
+            Call,
+            Add,
+            Sub,
+            Mul,
+            Div,
+            Mov,
+            Ret,
+            Neg
+        }
+    }
+    /// <summary>
+    /// A label and the commands that follow it, up to the next label.
+    /// </summary>
+    public class Method
+    {
+        public string name { get; set; }
+        public List<Command> commands { get; set; }
+    }
+}
