@@ -138,8 +138,9 @@ namespace ImageToGdGeometrize
                 break;
             }
 
-            string liveEdit = "0";
+            string liveEdit = "";
 
+            print("Send the picture(s) to the editor by live edit? (1 - yes, 0 - no)");
             while (liveEdit != "1" && liveEdit != "0")
                 liveEdit = Console.ReadLine();
 

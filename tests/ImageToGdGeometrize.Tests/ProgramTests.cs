@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using GeometryDashAPI.Data;
 using GeometryDashAPI.Levels;
 using Xunit;
@@ -61,24 +63,68 @@ namespace ImageToGdGeometrize.Tests
             return Level.Decompress(LocalLevels.LoadFileAsync().Result.GetLevel(name).LevelString);
         }
 
-        [Fact]
-        public void AddsPicturesToLevel()
+        /// <summary>
+        /// Writes two pictures, a and b, of two shapes each; objects are what the program makes of them.
+        /// </summary>
+        void WritePictures()
         {
             var shapes = new[] { Shape(10, 20, 40, 50, 255, 0, 0, 255), Shape(0, 0, 60, 30, 0, 0, 255, 51) };
             WriteJson("a", shapes);
             WriteJson("b", shapes);
+        }
 
-            var output = Run(folder, "a,b", "100", "100,50", "0", "1", "Nope", "Art");
+        static readonly string[] objects =
+        {
+            "1,211,2,75,3,105,155,1,25,1,6,0,128,3,129,3,41,1,43,0a1a1a1a0",
+            "1,211,2,90,3,45,57,1.2,155,1,25,2,6,0,128,6,129,3,41,1,43,-120a1a1a1a0",
+            "1,1007,2,-305,3,45,155,1,36,1,51,1,10,0,35,0.2",
+            "1,211,2,471,3,105,155,1,25,1,6,0,128,3,129,3,41,1,43,0a1a1a1a0",
+            "1,211,2,486,3,45,57,1.2,155,1,25,2,6,0,128,6,129,3,41,1,43,-120a1a1a1a0",
+            "1,1007,2,-305,3,45,155,1,36,1,51,1,10,0,35,0.2"
+        };
+
+        [Fact]
+        public void AddsPicturesToLevel()
+        {
+            WritePictures();
+
+            var output = Run(folder, "a,b", "100", "100,50", "0", "0", "1", "Nope", "Art");
 
             Assert.Contains("Added and saved", output);
-            Assert.Equal(header
-                + "1,211,2,75,3,105,155,1,25,1,6,0,128,3,129,3,41,1,43,0a1a1a1a0;"
-                + "1,211,2,90,3,45,57,1.2,155,1,25,2,6,0,128,6,129,3,41,1,43,-120a1a1a1a0;"
-                + "1,1007,2,-305,3,45,155,1,36,1,51,1,10,0,35,0.2;"
-                + "1,211,2,471,3,105,155,1,25,1,6,0,128,3,129,3,41,1,43,0a1a1a1a0;"
-                + "1,211,2,486,3,45,57,1.2,155,1,25,2,6,0,128,6,129,3,41,1,43,-120a1a1a1a0;"
-                + "1,1007,2,-305,3,45,155,1,36,1,51,1,10,0,35,0.2;", LevelString("Art"));
+            Assert.Equal(header + string.Concat(objects.Select(o => o + ";")), LevelString("Art"));
             Assert.Equal(header, LevelString("Sketch"));
+        }
+
+        [Fact]
+        public void SendsPicturesByLiveEdit()
+        {
+            WritePictures();
+            var start = new ProcessStartInfo("mono", Path.Combine(bin, "LiveEditServer.exe"))
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            var printed = new List<string>();
+            using (var server = Process.Start(start))
+            {
+                server.OutputDataReceived += (sender, e) => { lock (printed) if (e.Data != null) printed.Add(e.Data); };
+                server.BeginOutputReadLine();
+                server.StandardError.ReadLine();
+                try
+                {
+                    Run(folder, "a,b", "100", "100,50", "0", "1");
+                    for (int i = 0; i < 100 && printed.Count < objects.Length; i++)
+                        Thread.Sleep(100);
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+
+            lock (printed)
+                Assert.Equal(objects, printed);
         }
 
         [Fact]
@@ -86,7 +132,7 @@ namespace ImageToGdGeometrize.Tests
         {
             WriteJson("a", Shape(0, 0, 30, 30, 255, 0, 0, 255), Shape(0, 0, 30, 30, 0, 255, 0, 255));
 
-            var output = Run(Path.Combine(folder, "missing"), folder, "a", "abc", "101", "100", "100", "0", "0");
+            var output = Run(Path.Combine(folder, "missing"), folder, "a", "abc", "101", "100", "100", "0", "0", "0");
 
             Assert.Contains("there is no such folder", output);
             Assert.Equal(3, output.Split(new[] { "Incorrect input" }, StringSplitOptions.None).Length);
