@@ -47,8 +47,9 @@ namespace GeometryDashAPI.Data.Models
         /// </summary>
         void Set(string key, XElement value)
         {
-            Value(data, key)?.Remove();
-            data.Elements("k").FirstOrDefault(k => k.Value == key)?.Remove();
+            var old = Value(data, key);
+            old?.ElementsBeforeSelf().Last().Remove();
+            old?.Remove();
             if (value != null)
                 data.Add(new XElement("k", key), value);
         }
