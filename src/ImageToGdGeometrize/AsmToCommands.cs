@@ -9,7 +9,7 @@ namespace ImageToGdGeometrize
         void print(params object[] obj) => Program.print(obj);
 
         /// <summary>
-        /// Collapses every run of CR, LF and tab into one '|' separator, so blank lines never
+        /// Collapses every run of CR and LF into one '|' separator, so blank lines never
         /// create empty entries in the middle. A leading break adds no separator because the buffer
         /// is still empty.
         /// </summary>
@@ -19,7 +19,7 @@ namespace ImageToGdGeometrize
 
             for (int i = 0; i < text.Length; i++)
             {
-                if (text[i] == '\r' || text[i] == '\n' || text[i] == '\t')
+                if (text[i] == '\r' || text[i] == '\n')
                 {
                     if (text1.Length != 0 && text1[text1.Length - 1] != '|')
                     {
@@ -42,15 +42,15 @@ namespace ImageToGdGeometrize
             {
                 string text2 = string.Empty;
 
-                // Drops leading spaces and squeezes runs of spaces to one, so the mnemonic is
-                // always the text before the first space.
+                // Drops leading spaces and tabs and squeezes runs of them to one space, so the
+                // mnemonic is always the text before the first space.
                 for (int i = 0; i < line.Length; i++)
                 {
-                    if (line[i] == ' ')
+                    if (line[i] == ' ' || line[i] == '\t')
                     {
                         if (text2.Length != 0 && text2[text2.Length - 1] != ' ')
                         {
-                            text2 += line[i];
+                            text2 += ' ';
                         }
                     }
                     else
@@ -69,8 +69,7 @@ namespace ImageToGdGeometrize
                 string line = linesCommands[lineNum];
 
                 // Any line containing ':' starts a new method; its name is the line minus its last
-                // character. The text must begin with such a line, because until one is seen
-                // method1 is null.
+                // character. Lines before the first such line go into a method with an empty name.
                 if (line.Contains(':'))
                 {
                     method1 = new Method();
@@ -78,6 +77,14 @@ namespace ImageToGdGeometrize
                     method1.commands = new List<Command>();
                     methods1.Add(method1);
                     continue;
+                }
+
+                if (method1 == null)
+                {
+                    method1 = new Method();
+                    method1.name = string.Empty;
+                    method1.commands = new List<Command>();
+                    methods1.Add(method1);
                 }
 
                 Command command = new Command();

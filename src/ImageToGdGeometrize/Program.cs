@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection.Emit;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
 using WebSocketSharp;
 
 namespace ImageToGdGeometrize
@@ -37,7 +38,7 @@ namespace ImageToGdGeometrize
         static void Main(string[] args)
         {
             print();
-            LoadLocal();
+            LoadLocal().Wait();
 
             List<string> linesText = new List<string>();
 
@@ -108,9 +109,9 @@ namespace ImageToGdGeometrize
                     hasTransparent = false;
                     break;
                 }
-                // Anything other than three comma-separated parts asks again.
+                // Anything other than three comma-separated numbers asks again.
                 var ln = line.Split(',');
-                if (ln.Length != 3)
+                if (ln.Length != 3 || !ln.All(part => int.TryParse(part, out _)))
                     continue;
 
                 var transColor = new int[3];
@@ -222,7 +223,7 @@ namespace ImageToGdGeometrize
             process.WaitForExit();
         }
 
-        static async void LoadLocal()
+        static async Task LoadLocal()
         {
             local = await LocalLevels.LoadFileAsync();
         }
