@@ -15,32 +15,32 @@ namespace ImageToGdGeometrize
         /// </summary>
         public Method[] Translate(string text)
         {
-            string text1 = string.Empty;
+            string joinedText = string.Empty;
 
             for (int i = 0; i < text.Length; i++)
             {
                 if (text[i] == '\r' || text[i] == '\n')
                 {
-                    if (text1.Length != 0 && text1[text1.Length - 1] != '|')
+                    if (joinedText.Length != 0 && joinedText[joinedText.Length - 1] != '|')
                     {
-                        text1 += "|";
+                        joinedText += "|";
                     }
                 }
                 else
                 {
-                    text1 += text[i];
+                    joinedText += text[i];
                 }
             }
 
             // If the text ends with a line break, the last entry is empty and becomes a command of
             // type None.
-            string[] lines = text1.Split('|');
+            string[] lines = joinedText.Split('|');
 
             List<string> linesCommands = new List<string>();
 
             foreach (string line in lines)
             {
-                string text2 = string.Empty;
+                string normalisedLine = string.Empty;
 
                 // Drops leading spaces and tabs and squeezes runs of them to one space, so the
                 // mnemonic is always the text before the first space.
@@ -48,21 +48,21 @@ namespace ImageToGdGeometrize
                 {
                     if (line[i] == ' ' || line[i] == '\t')
                     {
-                        if (text2.Length != 0 && text2[text2.Length - 1] != ' ')
+                        if (normalisedLine.Length != 0 && normalisedLine[normalisedLine.Length - 1] != ' ')
                         {
-                            text2 += ' ';
+                            normalisedLine += ' ';
                         }
                     }
                     else
                     {
-                        text2 += line[i];
+                        normalisedLine += line[i];
                     }
                 }
-                linesCommands.Add(text2);
+                linesCommands.Add(normalisedLine);
             }
 
-            List<Method> methods1 = new List<Method>();
-            Method method1 = null;
+            List<Method> methods = new List<Method>();
+            Method currentMethod = null;
 
             for (int lineNum = 0; lineNum < linesCommands.Count; lineNum++)
             {
@@ -72,28 +72,28 @@ namespace ImageToGdGeometrize
                 // character. Lines before the first such line go into a method with an empty name.
                 if (line.Contains(':'))
                 {
-                    method1 = new Method();
-                    method1.name = line.Substring(0, line.Length - 1);
-                    method1.commands = new List<Command>();
-                    methods1.Add(method1);
+                    currentMethod = new Method();
+                    currentMethod.name = line.Substring(0, line.Length - 1);
+                    currentMethod.commands = new List<Command>();
+                    methods.Add(currentMethod);
                     continue;
                 }
 
-                if (method1 == null)
+                if (currentMethod == null)
                 {
-                    method1 = new Method();
-                    method1.name = string.Empty;
-                    method1.commands = new List<Command>();
-                    methods1.Add(method1);
+                    currentMethod = new Method();
+                    currentMethod.name = string.Empty;
+                    currentMethod.commands = new List<Command>();
+                    methods.Add(currentMethod);
                 }
 
                 Command command = new Command();
                 command.text = line;
                 // Only the first word picks the type. Signed and unsigned forms map to the same
                 // type, and unknown words map to None but are still kept.
-                var type = line.Split(' ')[0];
+                var mnemonic = line.Split(' ')[0];
 
-                switch (type)
+                switch (mnemonic)
                 {
                     case "call":
                         command.Type = Command.CommandType.Call;
@@ -130,11 +130,11 @@ namespace ImageToGdGeometrize
                         break;
                 }
 
-                method1.commands.Add(command);
+                currentMethod.commands.Add(command);
             }
 
             // Prints each method name, then each command's type indented beneath it.
-            foreach (var method in methods1)
+            foreach (var method in methods)
             {
                 print(method.name);
                 foreach (var command in method.commands)
@@ -142,7 +142,7 @@ namespace ImageToGdGeometrize
                     print("       " + command.Type.ToString());
                 }
             }
-            return methods1.ToArray();
+            return methods.ToArray();
         }
     }
     /// <summary>
