@@ -11,14 +11,14 @@ internal class GeometrizeInfo
 }
 
 /// <summary>
-/// data holds two corners (x1, y1, x2, y2) and an optional fifth rotation value. scale stores the
-/// second corner, not a size; width is scale[0] - pos[0].
+/// data holds two corners (x1, y1, x2, y2) and an optional fifth rotation value. endPos stores the
+/// second corner; width is endPos[0] - pos[0].
 /// </summary>
 internal class Shape
 {
     public int type;
     public int[] pos;
-    public int[] scale;
+    public int[] endPos;
     public int rot;
     public int[] color;
 
@@ -30,7 +30,7 @@ internal class Shape
         this.type = type;
 
         pos = new int[] { data[0], data[1] };
-        scale = new int[] { data[2], data[3] };
+        endPos = new int[] { data[2], data[3] };
         rot = data.Length == 5 ? data[4] : 0;
         this.color = color;
     }

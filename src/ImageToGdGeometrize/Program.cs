@@ -40,7 +40,7 @@ namespace ImageToGdGeometrize
             print();
             LoadLocal().Wait();
 
-            List<string> linesText = new List<string>();
+            List<string> fileNameList = new List<string>();
 
             List<string> paths = new List<string>();
 
@@ -58,9 +58,9 @@ namespace ImageToGdGeometrize
             print("Write the file names without .json (separated by commas and only RECTANGLES {not rotated} should be used)");
             string fileNames = Console.ReadLine();
             print();
-            linesText = fileNames.Split(',').ToList();
+            fileNameList = fileNames.Split(',').ToList();
 
-            foreach (var fileName in linesText)
+            foreach (var fileName in fileNameList)
             {
                 var path = pathToFolder + "\\" + fileName + ".json";
                 print(path);
@@ -117,10 +117,10 @@ namespace ImageToGdGeometrize
                 var transColor = new int[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    var stringNum = 0;
-                    if (!int.TryParse(ln[i], out stringNum))
+                    var number = 0;
+                    if (!int.TryParse(ln[i], out number))
                         continue;
-                    transColor[i] = stringNum;
+                    transColor[i] = number;
                 }
                 transparentColor = transColor;
                 hasTransparent = true;
@@ -152,9 +152,9 @@ namespace ImageToGdGeometrize
 
             foreach (var path in paths)
             {
-                var pathInfo = GenerateArtInLevel(path, detailDensity, colorRate, transparentColor, hasTransparent, detailLvlsPrecents.ToArray(), liveEdit);
-                resultObjCount += pathInfo.objsCount;
-                resultObjsText += pathInfo.objsText;
+                var imageInfo = GenerateArtInLevel(path, detailDensity, colorRate, transparentColor, hasTransparent, detailLvlsPrecents.ToArray(), liveEdit);
+                resultObjCount += imageInfo.objsCount;
+                resultObjsText += imageInfo.objsText;
             }
 
             if (liveEdit == "0")
@@ -255,12 +255,12 @@ namespace ImageToGdGeometrize
                 {
                     foreach (var block in blocks)
                     {
-                        var s = new
+                        var message = new
                         {
                             key = "ADD",
                             value = block
                         };
-                        socket.Send(Newtonsoft.Json.JsonConvert.SerializeObject(s));
+                        socket.Send(JsonConvert.SerializeObject(message));
                     }
                 };
                 socket.Connect();
@@ -344,8 +344,8 @@ namespace ImageToGdGeometrize
 
                 // A 30-unit span gives scale 1, multiplied by wallDiv. For example, x from 10 to
                 // 40 gives (30/30)*3 = 3. Types 8 and 16 would be enlarged by 1.85.
-                float xScale = Convert.ToSingle((shape.scale[0] - shape.pos[0]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
-                float yScale = Convert.ToSingle((shape.scale[1] - shape.pos[1]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
+                float xScale = Convert.ToSingle((shape.endPos[0] - shape.pos[0]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
+                float yScale = Convert.ToSingle((shape.endPos[1] - shape.pos[1]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
 
                 // Only types 0, 1 and 2 produce an object. Any other type adds empty text but
                 // still increments start.
@@ -566,20 +566,20 @@ namespace ImageToGdGeometrize
 
             foreach (var text in texts)
             {
-                int firstHashPos = 0;
+                int pos = 0;
 
                 // The type is the number between the first ':' and the next ','.
-                firstHashPos = text.IndexOf(":", firstHashPos) + 1;
-                int type = int.Parse(text.Substring(firstHashPos, text.IndexOf(",", firstHashPos) - firstHashPos));
+                pos = text.IndexOf(":", pos) + 1;
+                int type = int.Parse(text.Substring(pos, text.IndexOf(",", pos) - pos));
 
-                firstHashPos = text.IndexOf(",", firstHashPos);
+                pos = text.IndexOf(",", pos);
                 // +2 skips the ':' and the '[' in front of each array.
-                firstHashPos = text.IndexOf(":", firstHashPos) + 2;
-                int[] data = StringToIntArray(text.Substring(firstHashPos, text.IndexOf("]", firstHashPos) - firstHashPos));
+                pos = text.IndexOf(":", pos) + 2;
+                int[] data = StringToIntArray(text.Substring(pos, text.IndexOf("]", pos) - pos));
 
-                firstHashPos = text.IndexOf("]", firstHashPos);
-                firstHashPos = text.IndexOf(":", firstHashPos) + 2;
-                int[] color = StringToIntArray(text.Substring(firstHashPos, text.IndexOf("]", firstHashPos) - firstHashPos));
+                pos = text.IndexOf("]", pos);
+                pos = text.IndexOf(":", pos) + 2;
+                int[] color = StringToIntArray(text.Substring(pos, text.IndexOf("]", pos) - pos));
 
                 Shape shape = new Shape(type, data, color);
 
