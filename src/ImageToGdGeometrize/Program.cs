@@ -6,12 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.Dynamic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection.Emit;
-using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using WebSocketSharp;
 
@@ -295,7 +292,7 @@ namespace ImageToGdGeometrize
             var start = 1;
 
             // Example: 200 shapes at 75.5 % gives round(151.0) = 151.
-            int count = Convert.ToInt32(Math.Round((double)(info.shapes.Count * (detailDensity / 100))));
+            int count = Convert.ToInt32(Math.Round(info.shapes.Count * (detailDensity / 100)));
 
             float lastPos = 0;
             float lastScale = 0;
@@ -313,7 +310,7 @@ namespace ImageToGdGeometrize
                     break;
 
                 // Progress through the kept range, in percent.
-                var loadingPer = (float)i / (float)count * 100;
+                var loadingPer = (float)i / count * 100;
 
                 string detailLevelType = "";
                 // Scans from the last percentage backwards and takes the first one above the
@@ -344,8 +341,8 @@ namespace ImageToGdGeometrize
 
                 // A 30-unit span gives scale 1, multiplied by wallDiv. For example, x from 10 to
                 // 40 gives (30/30)*3 = 3. Types 8 and 16 would be enlarged by 1.85.
-                float xScale = Convert.ToSingle((shape.endPos[0] - shape.pos[0]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
-                float yScale = Convert.ToSingle((shape.endPos[1] - shape.pos[1]) / (30f) * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1));
+                float xScale = (shape.endPos[0] - shape.pos[0]) / 30f * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1);
+                float yScale = (shape.endPos[1] - shape.pos[1]) / 30f * wallDiv * (shape.type == 16 || shape.type == 8 ? 1.85f : 1);
 
                 // Only types 0, 1 and 2 produce an object. Any other type adds empty text but
                 // still increments start.
@@ -374,7 +371,7 @@ namespace ImageToGdGeometrize
 
             // Needs at least two shapes, each with four colour values. Alpha is read from the
             // second shape, for example 128/255 ≈ 0.502.
-            text += alpha.Replace("35,0.5", "35," + (info.shapes[1].color[3] / (255f)).ToString(CultureInfo.InvariantCulture));
+            text += alpha.Replace("35,0.5", "35," + (info.shapes[1].color[3] / 255f).ToString(CultureInfo.InvariantCulture));
 
             // Shifts later pictures 300 units past this one. The offset persists across calls
             // because xOffset is static.
