@@ -75,7 +75,7 @@ namespace ImageToGdGeometrize
 
             string line = "";
 
-            List<int> detailLvlsPrecents = new List<int>();
+            List<int> detailLevelPercents = new List<int>();
 
             print("Write the percentage of detail (examples: 100, 75.5)");
             line = Console.ReadLine();
@@ -93,7 +93,7 @@ namespace ImageToGdGeometrize
             var detailLines = line.Split(',');
             foreach (var dl in detailLines)
             {
-                detailLvlsPrecents.Add(int.Parse(dl));
+                detailLevelPercents.Add(int.Parse(dl));
             }
 
             while (true)
@@ -149,7 +149,7 @@ namespace ImageToGdGeometrize
 
             foreach (var path in paths)
             {
-                var imageInfo = GenerateArtInLevel(path, detailDensity, colorRate, transparentColor, hasTransparent, detailLvlsPrecents.ToArray(), liveEdit);
+                var imageInfo = GenerateArtInLevel(path, detailDensity, colorRate, transparentColor, hasTransparent, detailLevelPercents.ToArray(), liveEdit);
                 resultObjCount += imageInfo.objsCount;
                 resultObjsText += imageInfo.objsText;
             }
@@ -385,7 +385,7 @@ namespace ImageToGdGeometrize
             return result;
         }
 
-        static string GenerateAplhaGroupsObjs(int count)
+        static string GenerateAlphaGroupsObjs(int count)
         {
             string alphas = "";
             for (int i = 0; i < count; i++)
