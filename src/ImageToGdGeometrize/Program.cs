@@ -114,10 +114,7 @@ namespace ImageToGdGeometrize
                 var transColor = new int[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    var number = 0;
-                    if (!int.TryParse(ln[i], out number))
-                        continue;
-                    transColor[i] = number;
+                    transColor[i] = int.Parse(ln[i]);
                 }
                 transparentColor = transColor;
                 hasTransparent = true;
